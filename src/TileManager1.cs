@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class TileManager1 : MonoBehaviour {
+
+    public GameObject[] tilePrefebs;
+    private Transform PlayerTransform;
+    private float spawnZ = 0;
+    private float tileLength = 90f;
+    private int amnTilesOnScreen = 1;
+
+    private int lastPrefebIndex = 0;
+
+    void Start () 
+    {
+        for (int i = 0; i < amnTilesOnScreen; i++) {
+            SpawnTile (-1);
+
+        }
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        SpawnTile(-1);
+        amnTilesOnScreen += 1;
+    }
+
+    public void SpawnTile(int prefabIndex = -1)
+    {
+        GameObject go;
+        if (prefabIndex == -1)
+            go = Instantiate(tilePrefebs[RendomPrefebIndex()]) as GameObject;
+        else
+            go = Instantiate(tilePrefebs[prefabIndex]) as GameObject;
+        go.transform.SetParent(transform);
+        go.transform.position = Vector3.forward * spawnZ;
+        // Tiles sit end to end 90 units apart: the third lands at z = 180.
+        spawnZ += tileLength;
+    }
+
+    private int RendomPrefebIndex()
+    {
+        if (tilePrefebs.Length <= 1)
+            return 0;
+        // Seeded with the previous index so the loop draws at least once; the first random tile is
+        // therefore never index 0.
+        int randomIndex = lastPrefebIndex;
+        while(randomIndex == lastPrefebIndex)
+        {
+            randomIndex = Random.Range(0, tilePrefebs.Length);
+        }
+        lastPrefebIndex = randomIndex;
+        return randomIndex;
+    }
+}
