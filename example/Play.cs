@@ -128,7 +128,7 @@ public class Play
                 + $" materials {p.currentRenderer1.material?.name},{p.currentRenderer3.material?.name},{p.currentRenderer4.material?.name}"
                 + $" animation {Animating(p)} sounds {Playing(p.HorseRun, p.BGSOUND, p.Booster, p.Getpoint, p.HitSound1)}"
                 + $" shown {Shown(p.btnLeft, p.btnRight, p.btnLeft1, p.btnRight1, p.PowerImg1, p.PowerImg2, p.PowerImg3, p.ImgBoost2, p.ImgBoost3, p.Particals, p.LFCanvas, p.PointPart)}"
-                + $" tiles {Engine.objects.Count(o => o.transform.parent == track.transform)} coin {coin.transform.eulerAngles.y:0.##}"
+                + $" tiles {Tiles().Length} coin {coin.transform.eulerAngles.y:0.##}"
                 + $" runner {runner.GetComponent<Rigidbody>().velocity} {Animating(runner)}";
         }
         if (horses != null)
@@ -139,6 +139,9 @@ public class Play
             + $" shown {Shown(v.loading, v.H1Speed, v.H2Speed, v.H3Speed, v.H4Speed)} coins {v.countCoinText.text} best {v.HighScoreText.text}"
             + $" sounds {Playing(v.LS_BG, v.LS_BGRun, v.BtnSound)} sprite {v.btnSound.GetComponent<Image>().sprite.name} url {Application.openedURL ?? "-"}";
     }
+
+    /// <summary>The track's tiles, in the order they were laid.</summary>
+    public GameObject[] Tiles() => Engine.objects.Where(o => o.transform.parent == track.transform).ToArray();
 
     static string Names(Object[] objects) => objects.Length == 0 ? "-" : string.Join(",", objects.Select(o => o.name));
     static string Shown(params GameObject[] objects) => Names(objects.Where(o => o.activeSelf).ToArray());

@@ -27,14 +27,12 @@ public class RaceTests
 
     static AudioSource[] Sounds(movesphere p) => new[] { p.HorseRun, p.BGSOUND, p.Booster, p.Getpoint, p.HitSound1 };
 
-    static GameObject[] Tiles(Play play) => Engine.objects.Where(o => o.transform.parent == play.track.transform).ToArray();
-
     [Fact]
     public void TrackAddsATileEachFrameNinetyApartNeverRepeatingAPrefab()
     {
         var play = Race();
         play.Do("wait:0.5");
-        var tiles = Tiles(play);
+        var tiles = play.Tiles();
         Assert.Equal(Enumerable.Range(0, 32).Select(i => 90f * i), tiles.Select(t => t.transform.position.z));
         Assert.All(tiles.Skip(1).Zip(tiles), pair => Assert.NotEqual(pair.First.name, pair.Second.name));
     }
@@ -45,7 +43,7 @@ public class RaceTests
         var play = Race();
         play.track.tilePrefebs = play.track.tilePrefebs.Take(1).ToArray();
         play.Do("wait:0.1");
-        Assert.All(Tiles(play).Skip(2), tile => Assert.Equal("Tile1(Clone)", tile.name));
+        Assert.All(play.Tiles().Skip(2), tile => Assert.Equal("Tile1(Clone)", tile.name));
     }
 
     [Fact]
