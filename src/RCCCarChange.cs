@@ -85,6 +85,8 @@ public class RCCCarChange : MonoBehaviour
 		#region Find all RCC vehicles in the scene and keep them in an array.
 		// Find all RCC vehicles.
 		RCCCarControllerV2[] findObjects = UnityEngine.Object.FindObjectsOfType<RCCCarControllerV2>();
+		// The engine returns them in no set order: sorted by name, each index keeps its vehicle.
+		System.Array.Sort(findObjects, (a, b) => string.CompareOrdinal(a.gameObject.name, b.gameObject.name));
 
 		// Resize the array.
 		objects = new UnityEngine.GameObject[findObjects.Length];

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class TileManager1 : MonoBehaviour {
@@ -9,9 +10,11 @@ public class TileManager1 : MonoBehaviour {
     private int amnTilesOnScreen = 1;
 
     private int lastPrefebIndex = 0;
+    private List<GameObject> activeTiles = new List<GameObject>();
 
     void Start () 
     {
+        PlayerTransform = FindObjectOfType<movesphere>().transform;
         for (int i = 0; i < amnTilesOnScreen; i++) {
             SpawnTile (-1);
 
@@ -22,8 +25,18 @@ public class TileManager1 : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        SpawnTile(-1);
-        amnTilesOnScreen += 1;
+        // A tile is laid once the player passes the start of the last one, and only the tile
+        // behind, the one under and the one ahead of the player are kept.
+        if (PlayerTransform.position.z > spawnZ - tileLength)
+        {
+            SpawnTile(-1);
+            amnTilesOnScreen += 1;
+            if (activeTiles.Count > 3)
+            {
+                Destroy(activeTiles[0]);
+                activeTiles.RemoveAt(0);
+            }
+        }
     }
 
     public void SpawnTile(int prefabIndex = -1)
@@ -37,6 +50,7 @@ public class TileManager1 : MonoBehaviour {
         go.transform.position = Vector3.forward * spawnZ;
         // Tiles sit end to end 90 units apart: the third lands at z = 180.
         spawnZ += tileLength;
+        activeTiles.Add(go);
     }
 
     private int RendomPrefebIndex()

@@ -16,9 +16,15 @@ public class coinRotate : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
+        if(isRotateX == true) {
+            transform.Rotate(myRotationSpeed * Time.deltaTime * posOrNeg, 0, 0);
+        }
         if(isRotateY == true) {
             // Scaled by deltaTime: 180 gives half a turn per second.
             transform.Rotate(0, myRotationSpeed * Time.deltaTime * posOrNeg, 0);
+        }
+        if(isRotateZ == true) {
+            transform.Rotate(0, 0, myRotationSpeed * Time.deltaTime * posOrNeg);
         }
     }
 }

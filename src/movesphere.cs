@@ -130,7 +130,9 @@ public class movesphere : MonoBehaviour
             NormalSpeed = false;
             DescSpeed = false;
             // While this stays true, obstacle hits are ignored in OnTriggerEnter. MoveFast clears
-            // it after ten seconds.
+            // it after ten seconds, so it is started only on the frame that sets TriggerOff.
+            if (!TriggerOff)
+                StartCoroutine(MoveFast());
             TriggerOff = true;
             ImgBoost2.SetActive(true);
             ImgBoost3.SetActive(true);
@@ -142,7 +144,6 @@ public class movesphere : MonoBehaviour
             // to 0 in both cases.
             GetComponent<Rigidbody>().velocity = new Vector3(horizVel, 0, 50);
             print("70");
-            StartCoroutine(MoveFast());
             PowerCount = 0;
         }
 
@@ -278,6 +279,7 @@ public class movesphere : MonoBehaviour
         Incrspeed = false;
         NormalSpeed = true;
         ImgBoost2.SetActive(false);
+        ImgBoost3.SetActive(false);
         GlobalData.LBoost = false;
         PowerImg1.SetActive(false);
         PowerImg2.SetActive(false);

@@ -14,7 +14,8 @@ namespace UnityEngine
         public static List<GameObject> objects = new List<GameObject>();
         internal static List<Routine> routines = new List<Routine>();
 
-        /// <summary>One frame: Awake and Start on a behaviour's first frame, Update, due coroutines, LateUpdate.</summary>
+        /// <summary>One frame: Awake and Start on a behaviour's first frame, bodies moved by their velocity, Update,
+        /// due coroutines, LateUpdate.</summary>
         public static void RunFrame(float seconds)
         {
             Time.deltaTime = seconds * Time.timeScale;
@@ -23,6 +24,7 @@ namespace UnityEngine
             var fresh = live.Where(b => !b.started).ToArray();
             foreach (var b in fresh) b.Send("Awake");
             foreach (var b in fresh) { b.started = true; b.Send("Start"); }
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.transform.position += body.velocity * Time.deltaTime;
             foreach (var b in live) b.Send("Update");
             foreach (var r in waiting)
                 if ((r.wait -= Time.deltaTime) <= 0 && routines.Remove(r)) r.Step();
@@ -55,7 +57,12 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T[] FindObjectsOfType<T>() => Engine.objects.SelectMany(o => o.components.OfType<T>()).ToArray();
+        /// <summary>The engine promises no order: this stand-in gives the newest object first.</summary>
+        public static T[] FindObjectsOfType<T>() => Engine.objects.AsEnumerable().Reverse().SelectMany(o => o.components.OfType<T>()).ToArray();
+
+        public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static void Destroy(Object obj) { Engine.objects.Remove(obj as GameObject); }
     }
 
     public class GameObject : Object

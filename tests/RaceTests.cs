@@ -28,13 +28,20 @@ public class RaceTests
     static AudioSource[] Sounds(movesphere p) => new[] { p.HorseRun, p.BGSOUND, p.Booster, p.Getpoint, p.HitSound1 };
 
     [Fact]
-    public void TrackAddsATileEachFrameNinetyApartNeverRepeatingAPrefab()
+    public void TrackKeepsATileAheadOfThePlayerNinetyApartNeverRepeatingAPrefab()
     {
         var play = Race();
-        play.Do("wait:0.5");
-        var tiles = play.Tiles();
-        Assert.Equal(Enumerable.Range(0, 32).Select(i => 90f * i), tiles.Select(t => t.transform.position.z));
-        Assert.All(tiles.Skip(1).Zip(tiles), pair => Assert.NotEqual(pair.First.name, pair.Second.name));
+        Assert.Equal(0, play.Tiles().Single().transform.position.z);
+        for (int second = 0; second < 20; second++)
+        {
+            play.Do("wait:1");
+            var tiles = play.Tiles();
+            var first = tiles[0].transform.position.z;
+            Assert.InRange(tiles.Length, 2, 3);
+            Assert.Equal(Enumerable.Range(0, tiles.Length).Select(i => first + 90f * i), tiles.Select(t => t.transform.position.z));
+            Assert.True(tiles.Last().transform.position.z >= play.player.transform.position.z);
+            Assert.All(tiles.Skip(1).Zip(tiles), pair => Assert.NotEqual(pair.First.name, pair.Second.name));
+        }
     }
 
     [Fact]
@@ -42,8 +49,8 @@ public class RaceTests
     {
         var play = Race();
         play.track.tilePrefebs = play.track.tilePrefebs.Take(1).ToArray();
-        play.Do("wait:0.1");
-        Assert.All(play.Tiles().Skip(2), tile => Assert.Equal("Tile1(Clone)", tile.name));
+        play.Do("wait:4");
+        Assert.All(play.Tiles().Skip(1), tile => Assert.Equal("Tile1(Clone)", tile.name));
     }
 
     [Fact]
@@ -141,6 +148,8 @@ public class RaceTests
         play.Do("wait:10.1");
         Assert.Equal(30, Velocity(p).z);
         Assert.False(p.PowerImg1.activeSelf || p.PowerImg2.activeSelf || p.PowerImg3.activeSelf || GlobalData.LBoost);
+        foreach (var hit in new[] { "hit:Life", "hit:Life", "hit:Life", "wait:9.8" }) play.Do(hit);
+        Assert.Equal(50, Velocity(p).z);
     }
 
     [Fact]
