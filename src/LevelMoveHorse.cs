@@ -16,7 +16,7 @@ public class LevelMoveHorse : MonoBehaviour {
     /// Fraction of the remaining gap closed each frame, not per second. At 0.125, about 34% of the
     /// distance is left after 8 frames (0.875^8), so the glide speed depends on frame rate.
     /// </summary>
-    float s_S = 0.125f;
+    float smoothFactor = 0.125f;
     Vector3 offset = new Vector3(-1, 4f, -20.5f);
 
     void Start()
@@ -35,7 +35,7 @@ public class LevelMoveHorse : MonoBehaviour {
         {
             Vector3 point = Cube1.position + offset;
             if (smooth)
-                transform.position = Vector3.Lerp(transform.position, point, s_S);
+                transform.position = Vector3.Lerp(transform.position, point, smoothFactor);
             else
                 transform.position = point;
         }
@@ -43,7 +43,7 @@ public class LevelMoveHorse : MonoBehaviour {
         {
             Vector3 point = Cube2.position + offset;
             if (smooth)
-                transform.position = Vector3.Lerp(transform.position, point, s_S);
+                transform.position = Vector3.Lerp(transform.position, point, smoothFactor);
             else
                 transform.position = point;
         }
@@ -51,7 +51,7 @@ public class LevelMoveHorse : MonoBehaviour {
         {
             Vector3 point = Cube3.position + offset;
             if (smooth)
-                transform.position = Vector3.Lerp(transform.position, point, s_S);
+                transform.position = Vector3.Lerp(transform.position, point, smoothFactor);
             else
                 transform.position = point;
         }
@@ -59,7 +59,7 @@ public class LevelMoveHorse : MonoBehaviour {
         {
             Vector3 point = Cube4.position + offset;
             if (smooth)
-                transform.position = Vector3.Lerp(transform.position, point, s_S);
+                transform.position = Vector3.Lerp(transform.position, point, smoothFactor);
             else
                 transform.position = point;
         }
