@@ -43,9 +43,9 @@ public class TileManager1 : MonoBehaviour {
     {
         GameObject go;
         if (prefabIndex == -1)
-            go = Instantiate(tilePrefebs[RendomPrefebIndex()]) as GameObject;
+            go = Instantiate(tilePrefebs[RendomPrefebIndex()]);
         else
-            go = Instantiate(tilePrefebs[prefabIndex]) as GameObject;
+            go = Instantiate(tilePrefebs[prefabIndex]);
         go.transform.SetParent(transform);
         go.transform.position = Vector3.forward * spawnZ;
         // Tiles sit end to end 90 units apart: the third lands at z = 180.
